@@ -49,9 +49,7 @@ public class DialogManager : MonoBehaviour
             Time.timeScale = 0f;             // Pause gameplay
             dialogUI.SetActive(true);        // Aktifkan UI dialog
             managerBase.SetActive(false);
-            // The first coroutine is not stored, so a skip on the first line cannot stop it and
-            // relies on the isTyping check.
-            StartCoroutine(TypeLine());      // Mulai dialog pertama
+            currentTypingCoroutine = StartCoroutine(TypeLine());      // Mulai dialog pertama
         }
         else
         {

@@ -42,7 +42,7 @@ public class EndingDialogManager : MonoBehaviour
             Time.timeScale = 0f;             // Pause gameplay
             dialogUI.SetActive(true);        // Aktifkan UI dialog
             managerBase.SetActive(false);
-            StartCoroutine(TypeLine());      // Mulai dialog pertama
+            currentTypingCoroutine = StartCoroutine(TypeLine());      // Mulai dialog pertama
         }
         else
         {
@@ -66,8 +66,6 @@ public class EndingDialogManager : MonoBehaviour
             }
             else
             {
-                // Pressing while the auto-advance loop waits also reaches here, so one press can
-                // count twice and skip a line.
                 currentLine++;
 
                 if (currentLine < dialogLines.Length)
@@ -137,6 +135,8 @@ public class EndingDialogManager : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0))
             {
+                // Update has already moved on for Space, so only a click moves on here.
+                if (Input.GetKeyDown(KeyCode.Space)) yield break;
                 break;
             }
             timer += Time.unscaledDeltaTime;

@@ -127,6 +127,7 @@ public class GameOverHandler : MonoBehaviour
     // Fungsi untuk menyembunyikan Game Over
     public void HideGameOverUI()
     {
+        hasShownGameOver = false; // Game Over bisa tampil lagi setelah restart di tempat
         if (gameOverUI != null)
         {
             gameOverUI.SetActive(false);
