@@ -136,7 +136,8 @@ public class EndingDialogManager : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0))
             {
                 // Update has already moved on for Space, so only a click moves on here.
-                if (Input.GetKeyDown(KeyCode.Space)) yield break;
+                if (Input.GetKeyDown(KeyCode.Space))
+                    yield break;
                 break;
             }
             timer += Time.unscaledDeltaTime;
