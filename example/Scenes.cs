@@ -1,5 +1,6 @@
 // The scenes that the scripts load by name, laid out as the engine's scene files would hold them,
 // in build order. Sprites and sounds are blank placeholders.
+using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -25,7 +26,10 @@ public static class Scenes
 
     public static void StartScreen()
     {
+        // Inactive, only the Start button's target, so the first stage's CrystalManager is the one
+        // kept through loads, with its door.
         CrystalManager crystalManager = Add<CrystalManager>("CrystalManager");
+        Hidden(crystalManager.gameObject);
         MakeButton("Start", crystalManager.StartNewGame, null);
         ClickSound();
     }
@@ -91,17 +95,30 @@ public static class Scenes
 
         GameOverHandler gameOver = Add<GameOverHandler>("GameOverHandler");
         GameObject panel = Hidden(Text("GameOverPanel", "GAME OVER", null).gameObject);
-        MakeButton("Restart", gameOver.Restart, panel);
-        MakeButton("RestartStage0", gameOver.RestartStage0, panel);
-        MakeButton("Retry", gameOver.OnRestartButton, panel);
-        MakeButton("Exit", gameOver.OnExitButton, panel);
-        MakeButton("Quit", gameOver.Quit, panel);
         gameOver.gameOverUI = panel;
         gameOver.jumpscareImage = Hidden(Add<Image>("JumpscareImage").gameObject);
         gameOver.backjumpscareImage = Hidden(Add<Image>("BackJumpscareImage").gameObject);
         gameOver.jumpscareAudio = gameOver.gameObject.AddComponent<AudioSource>();
         gameOver.buttonClickSound = gameOver.gameObject.AddComponent<AudioSource>();
         gameOver.crystalUI = crystalText.gameObject;
+
+        // Where EnemyAI1 walks, the panel's buttons call GameOverHandler1, which shares the panel,
+        // images and jumpscare sound and clicks with its own sound.
+        MonoBehaviour buttons = gameOver;
+        if (n % 2 == 1)
+        {
+            GameOverHandler1 gameOver1 = Add<GameOverHandler1>("GameOverHandler1");
+            gameOver1.gameOverUI = panel;
+            gameOver1.jumpscareImage = gameOver.jumpscareImage;
+            gameOver1.backjumpscareImage = gameOver.backjumpscareImage;
+            gameOver1.jumpscareAudio = gameOver.jumpscareAudio;
+            gameOver1.buttonClickSound = gameOver1.gameObject.AddComponent<AudioSource>();
+            buttons = gameOver1;
+        }
+        foreach ((string button, string method) in new[] { ("Restart", "Restart"), ("RestartStage0", "RestartStage0"), ("Retry", "OnRestartButton"), ("Exit", "OnExitButton"), ("Quit", "Quit") })
+        {
+            MakeButton(button, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), buttons, method), panel);
+        }
 
         DialogManager dialog = Add<DialogManager>("DialogManager");
         dialog.dialogUI = DialogUI(out dialog.dialogBoxImage, out dialog.nameText, out dialog.dialogText, out dialog.leftCharacterImage, out dialog.rightCharacterImage);

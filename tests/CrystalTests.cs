@@ -55,16 +55,18 @@ public class CrystalTests : GameTest
     }
 
     [Fact]
-    public void AllCrystalsOfTheLevelUnlockTheDoor()
+    public void AllCrystalsOfTheFirstStageOpenItsDoor()
     {
-        Load("Stage1");
+        StartGame();
         EndDialog();
 
         MovePlayer(2, 3);
         Assert.True(Door1.instance.IsLocked());
         MovePlayer(7, 3);
-
         Assert.False(Door1.instance.IsLocked());
+        MovePlayer(9, 5);
+
+        Assert.Equal("Stage2", Scene);
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -111,82 +110,87 @@ public class GameOverTests : GameTest
         Assert.True(handler.gameOverUI.activeSelf);
     }
 
-    [Fact]
-    public void RetryPutsPlayerAndEnemyBackInPlace()
+    /// <summary>
+    /// Plays from the start into the stage, where a crystal is taken and the Player falls into the
+    /// hole while the dialog still hides the crystal UI. Returns the click sound of the handler
+    /// that the stage's buttons call: GameOverHandler1 in Stage1, GameOverHandler in Stage2.
+    /// </summary>
+    static AudioSource GameOverIn(string stage)
     {
-        Load("Stage1");
-        EndDialog();
+        StartGame();
+        if (stage == "Stage2")
+        {
+            EndDialog();
+            MovePlayer(1, 4);
+            MovePlayer(9, 5);
+            Engine.Frame();
+        }
+        MovePlayer(2, 3);
+        MovePlayer(3, 1);
+        Assert.Equal(stage, Scene);
+        return stage == "Stage1" ? GameOverHandler1.Instance.buttonClickSound : GameOverHandler.Instance.buttonClickSound;
+    }
+
+    /// <summary>
+    /// Clicks the button and checks that only the stage's own handler played its click sound.
+    /// </summary>
+    static void Press(AudioSource click, string button)
+    {
+        AudioSource handlerClick = GameOverHandler.Instance.buttonClickSound;
+        Click(button);
+        Assert.True(click.isPlaying);
+        Assert.Equal(ReferenceEquals(click, handlerClick), handlerClick.isPlaying);
+    }
+
+    [Theory]
+    [InlineData("Stage1")]
+    [InlineData("Stage2")]
+    public void RetryPutsPlayerAndEnemyBackInPlace(string stage)
+    {
+        AudioSource click = GameOverIn(stage);
         GameObject enemy = GameManager.instance.enemy;
         enemy.transform.position = new Vector3(4, 4, 0);
-        MovePlayer(3, 1);
 
-        Click("Retry");
+        Press(click, "Retry");
 
         Assert.Equal(new Vector3(1, 1, 0), Player.transform.position);
         Assert.Equal(new Vector3(8, 1, 0), enemy.transform.position);
         Assert.False(GameOverHandler.Instance.gameOverUI.activeSelf);
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(GameOverHandler.Instance.buttonClickSound.isPlaying);
-    }
-
-    /// <summary>
-    /// GameOverHandler1 gets the scene handler's panel and sounds, as a scene would wire it.
-    /// </summary>
-    static MonoBehaviour Handler(Type type)
-    {
-        GameOverHandler handler = GameOverHandler.Instance;
-        if (type == typeof(GameOverHandler))
-        {
-            return handler;
-        }
-        GameOverHandler1 handler1 = handler.gameObject.AddComponent<GameOverHandler1>();
-        handler1.gameOverUI = handler.gameOverUI;
-        handler1.buttonClickSound = handler.gameObject.AddComponent<AudioSource>();
-        return handler1;
-    }
-
-    static AudioSource Press(MonoBehaviour handler, string button)
-    {
-        handler.GetType().GetMethod(button).Invoke(handler, null);
-        return (AudioSource)handler.GetType().GetField("buttonClickSound").GetValue(handler);
     }
 
     [Theory]
-    [InlineData(typeof(GameOverHandler), "Restart", "0")]
-    [InlineData(typeof(GameOverHandler), "RestartStage0", "1")]
-    [InlineData(typeof(GameOverHandler1), "Restart", "0")]
-    [InlineData(typeof(GameOverHandler1), "RestartStage0", "1")]
-    public void RestartButtonsReloadTheStage(Type type, string button, string crystals)
+    [InlineData("Stage1", "Restart", "0")]
+    [InlineData("Stage1", "RestartStage0", "1")]
+    [InlineData("Stage2", "Restart", "0")]
+    [InlineData("Stage2", "RestartStage0", "1")]
+    public void RestartButtonsReloadTheStage(string stage, string button, string crystals)
     {
-        Load("Stage1");
-        EndDialog();
-        MovePlayer(2, 3);
-        MonoBehaviour handler = Handler(type);
+        AudioSource click = GameOverIn(stage);
+        GameObject player = Player;
 
-        Assert.True(Press(handler, button).isPlaying);
-        Engine.Frame();
+        Press(click, button);
         Engine.Frame();
         EndDialog();
 
-        Assert.True(handler == null);
+        Assert.True(player == null);
+        Assert.Equal(stage, Scene);
         Assert.Equal(crystals, CrystalText);
     }
 
     [Theory]
-    [InlineData(typeof(GameOverHandler))]
-    [InlineData(typeof(GameOverHandler1))]
-    public void ExitAndQuitButtonsWipeSavesThenQuitOrGoToStartScreen(Type type)
+    [InlineData("Stage1")]
+    [InlineData("Stage2")]
+    public void ExitAndQuitButtonsWipeSavesThenQuitOrGoToStartScreen(string stage)
     {
-        Load("Stage1");
-        MonoBehaviour handler = Handler(type);
+        AudioSource click = GameOverIn(stage);
         PlayerPrefs.SetInt("TotalCrystals", 4);
 
-        Assert.True(Press(handler, "OnExitButton").isPlaying);
+        Press(click, "Exit");
         Assert.True(Application.quitRequested);
         Assert.Equal(0, PlayerPrefs.GetInt("TotalCrystals"));
         PlayerPrefs.SetInt("TotalCrystals", 4);
-        Press(handler, "Quit");
-        Engine.Frame();
+        Click("Quit");
 
         Assert.Equal(0, PlayerPrefs.GetInt("TotalCrystals"));
         Assert.Equal(1f, Time.timeScale);

@@ -39,6 +39,18 @@ public abstract class GameTest
         Engine.Frame();
     }
 
+    /// <summary>
+    /// Loads scene 0 and presses Start, as a player would; Stage1's Start has run.
+    /// </summary>
+    protected static void StartGame()
+    {
+        SceneManager.LoadScene(0);
+        Engine.Frame();
+        Engine.Frame();
+        Click("Start");
+        Engine.Frame();
+    }
+
     protected static void Space()
     {
         Engine.PressKey(KeyCode.Space);
