@@ -63,7 +63,8 @@ public static class Scenes
         crystalManager.targetOnAllCollected = door;
         if (n > 0)
         {
-            crystalManager.totalCrystalsInLevel = 2;
+            // The count is global, so each stage's target takes in the crystals of the stages before.
+            crystalManager.totalCrystalsInLevel = 2 * n;
             Crystal("A", 2, 3);
             Crystal("B", 7, 3);
         }

@@ -36,6 +36,7 @@ public class CrystalManager : MonoBehaviour
     /// </summary>
     private const string PlayerPrefKeyCollectedIDs = "CollectedCrystalIDs";
     private const string PlayerPrefKey_StageCrystalIDs = "StageCrystalIDs";
+    private const string PlayerPrefKey_StageCrystalValue = "StageCrystalValue_";
 
     void Awake()
     {
@@ -50,6 +51,9 @@ public class CrystalManager : MonoBehaviour
         }
         else
         {
+            // Hands this stage's door and target to the kept manager.
+            Instance.targetOnAllCollected = targetOnAllCollected;
+            Instance.totalCrystalsInLevel = totalCrystalsInLevel;
             Destroy(gameObject);
         }
     }
@@ -123,6 +127,8 @@ public class CrystalManager : MonoBehaviour
 
         // Tambahkan ke HashSet stage
         collectedCrystalIDsByStage[currentStage].Add(data.crystalID);
+        // The stage's collected value, for ResetCurrentStageCrystals to take off.
+        PlayerPrefs.SetInt(PlayerPrefKey_StageCrystalValue + currentStage, PlayerPrefs.GetInt(PlayerPrefKey_StageCrystalValue + currentStage, 0) + amount);
 
         // Count and IDs are saved before the door check, so progress is kept even if the door
         // logic fails.
@@ -152,11 +158,15 @@ public class CrystalManager : MonoBehaviour
     /// </summary>
     public void ResetCrystalCount()
     {
-        // Leaves the per-stage IDs and saved stage string as they are.
+        // Clears the per-stage IDs and values too, so every crystal can be collected again.
         collectedCrystals = 0;
         collectedCrystalIDs.Clear();
+        foreach (string stage in collectedCrystalIDsByStage.Keys)
+            PlayerPrefs.SetInt(PlayerPrefKey_StageCrystalValue + stage, 0);
+        collectedCrystalIDsByStage.Clear();
         PlayerPrefs.SetInt("CollectedCrystals", 0);
         PlayerPrefs.SetString(PlayerPrefKeyCollectedIDs, "");
+        PlayerPrefs.SetString(PlayerPrefKey_StageCrystalIDs, "");
         PlayerPrefs.Save();
         UpdateCrystalUI();
     }
@@ -166,15 +176,21 @@ public class CrystalManager : MonoBehaviour
     /// </summary>
     public void ResetCurrentStageCrystals()
     {
-        // Takes one crystal per stored ID off the count, whatever crystalValue was used. Example:
-        // 3 IDs of value 2 took 6 in, but only 3 come off.
+        // Takes the stage's collected value off the count and GameManager's total; a save without
+        // it takes one crystal per stored ID.
         string currentStage = SceneManager.GetActiveScene().name;
 
         if (collectedCrystalIDsByStage.TryGetValue(currentStage, out HashSet<string> stageCrystals))
         {
-            collectedCrystals -= stageCrystals.Count;
+            int stageValue = PlayerPrefs.GetInt(PlayerPrefKey_StageCrystalValue + currentStage, stageCrystals.Count);
+            PlayerPrefs.SetInt(PlayerPrefKey_StageCrystalValue + currentStage, 0);
+            collectedCrystals -= stageValue;
             // Keeps the count from going negative.
             collectedCrystals = Mathf.Max(collectedCrystals, 0);
+            if (GameManager.instance != null)
+            {
+                GameManager.instance.AddCrystals(-stageValue);
+            }
 
             collectedCrystalIDsByStage.Remove(currentStage);
         }

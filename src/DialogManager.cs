@@ -61,6 +61,8 @@ public class DialogManager : MonoBehaviour
 
     void Update()
     {
+        if (!IsDialogActive) return; // Dialog selesai atau tidak ada, tombol diabaikan
+
         // Skip dialog dengan Space atau klik mouse
         if (Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0))
         {

@@ -54,6 +54,8 @@ public class EndingDialogManager : MonoBehaviour
 
     void Update()
     {
+        if (!IsDialogActive) return; // Dialog selesai atau tidak ada, tombol diabaikan
+
         // Jika tombol Space ditekan dan teks belum selesai diketik, langsung tampilkan semua teks
         if ((Input.GetKeyDown(KeyCode.Space)))
         {

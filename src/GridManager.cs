@@ -66,10 +66,9 @@ public class GridManager : MonoBehaviour
             {
                 Vector2Int nodePosition = new Vector2Int(x, y);
 
-                // Cell positions are used directly as world positions, so the grid assumes unit
-                // cells starting at the world origin.
+                // Each cell is probed at its world position, cellSize units apart from the origin.
                 bool isWalkable = !Physics2D.OverlapBox(
-                    nodePosition,
+                    (Vector2)nodePosition * cellSize,
                     Vector2.one * (cellSize * 0.9f),
                     0,
                     obstacleMask

@@ -67,6 +67,7 @@ public class JumpscareHandler : MonoBehaviour
 
         if (jumpscarePanel != null)
             jumpscarePanel.SetActive(false);
+        isJumpscareActive = false;
 
         // Game over follows the jumpscare, so its panel is hidden first.
         if (GameOverHandler.Instance != null)

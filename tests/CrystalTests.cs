@@ -55,7 +55,7 @@ public class CrystalTests : GameTest
     }
 
     [Fact]
-    public void AllCrystalsOfTheFirstStageOpenItsDoor()
+    public void AllCrystalsOfEachStageOpenItsDoor()
     {
         StartGame();
         EndDialog();
@@ -65,8 +65,17 @@ public class CrystalTests : GameTest
         MovePlayer(7, 3);
         Assert.False(Door1.instance.IsLocked());
         MovePlayer(9, 5);
-
         Assert.Equal("Stage2", Scene);
+        Engine.Frame();
+        EndDialog();
+
+        MovePlayer(2, 3);
+        Assert.True(Door2.instance.IsLocked());
+        MovePlayer(7, 3);
+        Assert.False(Door2.instance.IsLocked());
+        MovePlayer(9, 5);
+
+        Assert.Equal("Stage3", Scene);
     }
 
     [Fact]
@@ -91,16 +100,18 @@ public class CrystalTests : GameTest
         MovePlayer(2, 3);
         MovePlayer(7, 3);
         Load("Stage2");
+        Crystal("A").GetComponent<CollectibleCrystal>().crystalValue = 2;
         MovePlayer(2, 3);
         CrystalManager manager = CrystalManager.Instance;
 
         manager.ResetCurrentStageCrystals();
         Assert.Equal(2, manager.CollectedCrystals);
+        Assert.Equal(2, GameManager.instance.totalCrystals);
         Assert.Equal("Stage1:A,B", PlayerPrefs.GetString("StageCrystalIDs"));
 
         manager.ResetCrystalCount();
         Assert.Equal(0, PlayerPrefs.GetInt("CollectedCrystals", -1));
-        Assert.Equal("Stage1:A,B", PlayerPrefs.GetString("StageCrystalIDs"));
+        Assert.Equal("", PlayerPrefs.GetString("StageCrystalIDs"));
 
         manager.StartNewGame();
         Engine.Frame();

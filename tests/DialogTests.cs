@@ -33,6 +33,9 @@ public class DialogTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(dialog.dialogUI.activeSelf);
         Assert.True(dialog.managerBase.activeSelf);
+        MovePlayer(3, 1);
+        Space();
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]

@@ -44,6 +44,9 @@ public class GameOverTests : GameTest
 
         Assert.False(jumpscare.jumpscarePanel.activeSelf);
         Assert.True(GameOverHandler.Instance.gameOverUI.activeSelf);
+        Click("Retry");
+        jumpscare.TriggerJumpscare();
+        Assert.True(jumpscare.jumpscarePanel.activeSelf);
     }
 
     [Fact]
