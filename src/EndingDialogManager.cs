@@ -57,7 +57,7 @@ public class EndingDialogManager : MonoBehaviour
         if (!IsDialogActive) return; // Dialog selesai atau tidak ada, tombol diabaikan
 
         // Jika tombol Space ditekan dan teks belum selesai diketik, langsung tampilkan semua teks
-        if ((Input.GetKeyDown(KeyCode.Space)))
+        if (Input.GetKeyDown(KeyCode.Space))
         {
             if (isTyping)
             {
