@@ -199,8 +199,7 @@ public class CrystalManager : MonoBehaviour
         SaveCollectedCrystalIDs();
         UpdateCrystalUI();
         // Finds only active objects, so crystals deactivated on pickup stay hidden.
-        CollectibleCrystal[] allCrystals = FindObjectsOfType<CollectibleCrystal>();
-        foreach (var crystal in allCrystals)
+        foreach (var crystal in FindObjectsOfType<CollectibleCrystal>())
         {
             crystal.gameObject.SetActive(true);
         }
@@ -215,13 +214,10 @@ public class CrystalManager : MonoBehaviour
         List<string> data = new List<string>();
         foreach (var stagePair in collectedCrystalIDsByStage)
         {
-            string stage = stagePair.Key;
-            string ids = string.Join(",", stagePair.Value);
-            data.Add(stage + ":" + ids);
+            data.Add(stagePair.Key + ":" + string.Join(",", stagePair.Value));
         }
 
-        string joined = string.Join("|", data);
-        PlayerPrefs.SetString(PlayerPrefKey_StageCrystalIDs, joined);
+        PlayerPrefs.SetString(PlayerPrefKey_StageCrystalIDs, string.Join("|", data));
         PlayerPrefs.Save();
     }
     public void StartNewGame()
@@ -289,10 +285,9 @@ public class CrystalManager : MonoBehaviour
 
     void UpdateCrystalUI()
     {
-        string uiText = $"{collectedCrystals}";
         if (crystalTMP != null)
         {
-            crystalTMP.text = uiText;
+            crystalTMP.text = $"{collectedCrystals}";
         }
     }
 
@@ -316,19 +311,16 @@ public class CrystalManager : MonoBehaviour
         string rawData = PlayerPrefs.GetString(PlayerPrefKey_StageCrystalIDs, "");
         if (string.IsNullOrEmpty(rawData)) return;
 
-        string[] stages = rawData.Split('|');
-        foreach (string stage in stages)
+        foreach (string stage in rawData.Split('|'))
         {
             string[] stageParts = stage.Split(':');
             if (stageParts.Length == 2)
             {
                 string stageName = stageParts[0];
-                string[] ids = stageParts[1].Split(',');
-
                 if (!collectedCrystalIDsByStage.ContainsKey(stageName))
                     collectedCrystalIDsByStage[stageName] = new HashSet<string>();
 
-                foreach (string id in ids)
+                foreach (string id in stageParts[1].Split(','))
                 {
                     // Skips the empty piece left by a stage saved with no IDs.
                     if (!string.IsNullOrEmpty(id))

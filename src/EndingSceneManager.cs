@@ -30,10 +30,8 @@ public class EndingSceneManager : MonoBehaviour
             return;
         }
 
-        float playTime = TimeManager.instance.totalPlayTime;
-
         // Konversi ke format C# standar
-        System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(playTime);
+        System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(TimeManager.instance.totalPlayTime);
 
         // Tampilkan di TextMeshPro dengan format jam:menit:detik
         timeText.text = string.Format("Time: {0:hh\\:mm\\:ss}", timeSpan);
