@@ -141,7 +141,7 @@ public class DialogManager : MonoBehaviour
     // Fungsi dipanggil saat dialog selesai
     void EndDialog()
     {
-        // Written but not read in the code shown.
+        // Written but never read by these scripts.
         PlayerPrefs.SetInt("DialogShown", 1); // Menandai dialog sudah pernah ditampilkan
         dialogUI.SetActive(false);
         IsDialogActive = false;
